@@ -3,7 +3,6 @@ using BehaviorDesigner.Runtime.Tasks;
 using Core.Audio;
 using Core.Math;
 using Game.Ships.NPC.BehaviorDesigner;
-using Game.Ships.NPC.ShipFeatures;
 using UnityEngine;
 using Tooltip = BehaviorDesigner.Runtime.Tasks.TooltipAttribute;
 

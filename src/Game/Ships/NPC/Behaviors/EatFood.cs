@@ -1,6 +1,7 @@
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
+using Tooltip = BehaviorDesigner.Runtime.Tasks.TooltipAttribute;
 
 namespace Game.Ships.NPC.Behaviors
 {

@@ -2,6 +2,7 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using Core.BehaviorDesigner;
 using UnityEngine;
+using Tooltip = BehaviorDesigner.Runtime.Tasks.TooltipAttribute;
 
 namespace Game.Ships.NPC.Behaviors
 {

@@ -1,7 +1,6 @@
 using BehaviorDesigner.Runtime.Tasks;
 using Core;
 using Core.BehaviorDesigner;
-using Core.Utils;
 using Game.Field;
 using Game.Ships.NPC;
 using UnityEngine;
