@@ -324,9 +324,8 @@ namespace Game.Profiles
         {
             string str = "10013842021:";
 
-            // string.GetHashCode is not guaranteed to be the same on every runtime, so a changed
-            // runtime can fail the check and reset the profile.
-            str += "nkn:" + nickname.GetHashCode();
+            // The nickname is hashed with MD5, which gives the same value on every launch.
+            str += "nkn:" + Md5Sum.Get(nickname);
 
             str += "sss:" + totalPlayedSessions;
 

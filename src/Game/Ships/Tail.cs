@@ -93,7 +93,7 @@ public class Tail : MonoBehaviour {
 			section.transform.parent = transform.parent;
 		}
 
-		// Two extra slots beyond the section count.
+		// Two extra slots beyond the sections: the ship's tail anchor first and the weapon last.
 		tailSectionPositions = new Vector3[sections.Count + 2];
 
         // update rotations
@@ -136,6 +136,13 @@ public class Tail : MonoBehaviour {
 	}
 	
     private void DrawTail() {
+        tailSectionPositions[0] = ship.position + VectorMath2D.RotateAroundOrigin(ship.tailAnchor, ship.orientation);
+        for (int i = 0; i < sections.Count; i++) {
+            tailSectionPositions[i + 1] = sections[i].transform.position;
+        }
+        tailSectionPositions[sections.Count + 1] = weapon.position;
+        tailRenderer.positionCount = tailSectionPositions.Length;
+        tailRenderer.SetPositions(tailSectionPositions);
     }
 
 	public void MakeChildOf(Transform parent) {

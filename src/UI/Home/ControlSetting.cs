@@ -21,10 +21,10 @@ namespace UI.Home {
 		public GameObject targetRightGO;
 
 		/// <summary>
-		/// Empty: targetImage must be assigned in the inspector, or Select and Deselect throw on a
-		/// null image.
+		/// Falls back to the Image on this object when targetImage is not assigned in the inspector.
 		/// </summary>
 		void InitImageComponent(){
+			targetImage = GetComponent<Image>();
 		}
 
 		/// <summary>

@@ -52,6 +52,21 @@ namespace Game.Ships.NPC
             engine.MovePosition(position);
         }
 
+        /// <summary>
+        /// Turns off the colliders on the ship and its children, so physics queries skip it.
+        /// </summary>
+        public void DisableColliders()
+        {
+            foreach (var shipCollider in GetComponentsInChildren<Collider2D>())
+                shipCollider.enabled = false;
+        }
+
+        public void EnableColliders()
+        {
+            foreach (var shipCollider in GetComponentsInChildren<Collider2D>())
+                shipCollider.enabled = true;
+        }
+
         public override void KillShipAt(Vector3 position)
         {
             base.KillShipAt(position);
