@@ -26,7 +26,7 @@ namespace Example
             var canvas = Example.Build.Panel("Canvas", null);
             canvas.AddComponent<WidgetManager>();
 
-            var home = Widget<HomeWidget>("HomeWidget", canvas, true);
+            var homePanel = Example.Build.Panel("HomeWidget", canvas.transform);
             var settings = Widget<SettingsWidget>("SettingsWidget", canvas);
             var ships = Widget<ShipsWidget>("ShipsWidget", canvas);
             var coins = Widget<CoinsWidget>("CoinsWidget", canvas);
@@ -36,7 +36,7 @@ namespace Example
             var randomColor = Widget<RandomColorWidget>("RandomColorWidget", canvas);
             var skinsBuy = Widget<SkinsBuyWidget>("SkinsBuyWidget", canvas);
 
-            LayOutHome(home, settings, ships, coins, help, exit);
+            var home = LayOutHome(homePanel, settings, ships, coins, help, exit);
             LayOutSettings(settings, home);
             LayOutShips(ships, home, coins, confirm, randomColor, skinsBuy);
             LayOutCoins(coins, home, ships);
@@ -72,36 +72,47 @@ namespace Example
             return go.AddComponent<T>();
         }
 
-        static void LayOutHome(HomeWidget home, SettingsWidget settings, ShipsWidget ships, CoinsWidget coins, HelpWidget help, ExitPopup exit)
+        /// <summary>
+        /// The home widget goes on its panel after the panel's children, so the sound button has
+        /// woken when the widget's OnEnable syncs it.
+        /// </summary>
+        static HomeWidget LayOutHome(GameObject panel, SettingsWidget settings, ShipsWidget ships, CoinsWidget coins, HelpWidget help, ExitPopup exit)
         {
-            var t = home.transform;
+            HomeWidget home = null;
+            var t = panel.transform;
+            var nickname = Example.Build.Panel("Nickname", t).AddComponent<InputField>();
+            nickname.onEndEdit.AddListener(text => home.OnNickNameEndEdit(text));
+            var coinsText = Example.Build.Text("Coins", t);
+            var lastPoints = Example.Build.Text("LastPoints", t);
+            var bestPoints = Example.Build.Text("BestPoints", t);
+
+            Example.Build.Button("Play", t, "PLAY", () => home.OnPlayButtonClick());
+            var video = Example.Build.Button("Video", t, "WATCH A VIDEO AND START BIGGER", () => home.OnStartBiggerButtonClick());
+            Example.Build.Button("Settings", t, "SETTINGS", () => home.OnSettingsButtonClick());
+            Example.Build.Button("Store", t, "STORE", () => home.OnStoreButtonClick());
+            Example.Build.Button("CoinsPanel", t, "COINS", () => home.OnCoinsPanelClick());
+            Example.Build.Button("Help", t, "HELP", () => home.OnHelpButtonClick());
+            Example.Build.Button("Leaderboard", t, "LEADERBOARD", () => home.OnLeaderboardButtonClick());
+
+            var sound = Example.Build.Button("Sound", t, "SOUND", () => home.OnSoundButtonClicked()).gameObject.AddComponent<SoundButton>();
+            sound.normalSoundOnSprite = Example.Build.Blank("sound_on");
+            sound.pressedSoundOnSprite = Example.Build.Blank("sound_on_pressed");
+            sound.normalSoundOffSprite = Example.Build.Blank("sound_off");
+            sound.pressedSoundOffSprite = Example.Build.Blank("sound_off_pressed");
+
+            home = panel.AddComponent<HomeWidget>();
             home.settingsWidget = settings;
             home.shipsWidget = ships;
             home.coinsWidget = coins;
             home.helpWidget = help;
             home.exitPopup = exit;
-
-            var nickname = Example.Build.Panel("Nickname", t).AddComponent<InputField>();
-            nickname.onEndEdit.AddListener(home.OnNickNameEndEdit);
             home.nickname = nickname;
-            home.coins = Example.Build.Text("Coins", t);
-            home.lastPoints = Example.Build.Text("LastPoints", t);
-            home.bestPoints = Example.Build.Text("BestPoints", t);
-
-            Example.Build.Button("Play", t, "PLAY", home.OnPlayButtonClick);
-            home.startBiggerButton = Example.Build.Button("Video", t, "WATCH A VIDEO AND START BIGGER", home.OnStartBiggerButtonClick).gameObject;
-            Example.Build.Button("Settings", t, "SETTINGS", home.OnSettingsButtonClick);
-            Example.Build.Button("Store", t, "STORE", home.OnStoreButtonClick);
-            Example.Build.Button("CoinsPanel", t, "COINS", home.OnCoinsPanelClick);
-            Example.Build.Button("Help", t, "HELP", home.OnHelpButtonClick);
-            Example.Build.Button("Leaderboard", t, "LEADERBOARD", home.OnLeaderboardButtonClick);
-
-            var sound = Example.Build.Button("Sound", t, "SOUND", home.OnSoundButtonClicked).gameObject.AddComponent<SoundButton>();
-            sound.normalSoundOnSprite = Example.Build.Blank("sound_on");
-            sound.pressedSoundOnSprite = Example.Build.Blank("sound_on_pressed");
-            sound.normalSoundOffSprite = Example.Build.Blank("sound_off");
-            sound.pressedSoundOffSprite = Example.Build.Blank("sound_off_pressed");
+            home.coins = coinsText;
+            home.lastPoints = lastPoints;
+            home.bestPoints = bestPoints;
+            home.startBiggerButton = video.gameObject;
             home.soundButton = sound;
+            return home;
         }
 
         static void LayOutSettings(SettingsWidget settings, HomeWidget home)

@@ -34,7 +34,7 @@ namespace Example
         public Player(TextWriter output)
         {
             this.output = output;
-            Messenger.AddListener<LeaderData[], LeaderData>(GameEvent.LEADERS_LIST_UPDATED, (list, user) => { leaders = list; userRow = user; });
+            Messenger.AddListener<LeaderData[], LeaderData>(GameEvent.LEADERS_LIST_UPDATED, (list, user) => { leaders = (LeaderData[])list.Clone(); userRow = user; });
             Messenger.AddListener<int>(GameEvent.USER_SHIP_KILLS_UPDATED, kills => output.WriteLine("[kills] " + kills));
             Messenger.AddListener<EncryptedInt, EncryptedInt, EncryptedInt, EncryptedInt>(GameEvent.GAME_OVER, (points, kills, mass, time) =>
                 output.WriteLine("GAME OVER: points " + points + ", kills " + kills + ", mass " + mass + ", time " + time + " s"));
@@ -202,7 +202,7 @@ namespace Example
                     ? (setting.targetRightGO.activeSelf ? "right" : "left")
                     : (setting.GetComponent<Image>().color == setting.selectedColor ? "selected" : "-")));
             }
-            var buttons = widget.GetComponentsInChildren<Button>().Select(b => b.name);
+            var buttons = widget.GetComponentsInChildren<Button>().Select(b => b.image.sprite == null ? b.name : b.name + "(" + b.image.sprite.name + ")");
             text.AppendLine("  buttons: " + string.Join(" ", buttons));
         }
 

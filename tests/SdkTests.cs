@@ -32,16 +32,15 @@ namespace Tests
         {
             Host.Reset();
             AdMob adMob = new GameObject("sdk").AddComponent<AdMob>();
+            Assert.False(adMob.ShowRewardVideo());
+
+            // Listeners that subscribe in a Start run after AdMob's still hear the first load.
+            Host.Frame();
             var heard = new List<string>();
             adMob.OnVideoLoaded += () => heard.Add("loaded");
             adMob.OnVideoRewarded += () => heard.Add("rewarded");
             adMob.OnVideoClosed += () => heard.Add("closed");
-
-            Assert.False(adMob.ShowRewardVideo());
-            Assert.Empty(heard);
-
             Host.Frame();
-            Assert.True(adMob.rewardVideoAdReady);
             Assert.True(adMob.ShowRewardVideo());
             Assert.Equal(new[] { "loaded", "rewarded", "closed", "loaded" }, heard);
             Assert.True(adMob.rewardVideoAdReady);

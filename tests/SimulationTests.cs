@@ -131,7 +131,7 @@ namespace Tests
                 kill.Perform(simulator);
 
                 NPCShip victim = Assert.Single(before.Keys.Except(Ships(simulator)));
-                Assert.False(shown.Contains(victim));
+                Assert.DoesNotContain(victim, shown);
                 if (kill is KillLeaderShipEvent)
                 {
                     Assert.Same(leader, victim);

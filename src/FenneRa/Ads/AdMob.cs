@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using AdNetwork;
 using FenneRa.Profiles;
 using UnityEngine;
@@ -26,19 +27,20 @@ namespace FenneRa.Ads {
         }
 
         /// <summary>
-        /// False until the first video loads in Start, and while a video is showing.
+        /// False until the first video has loaded, and while a video is showing.
         /// </summary>
         public bool rewardVideoAdReady { get; private set; }
 
         /// <summary>
-        /// Loads in Start, not Awake, so widgets that subscribe in their own Start (run earlier)
-        /// hear that the first video loaded.
+        /// The first video loads a frame after Start, once every Start of the scene has run, so
+        /// widgets that subscribe to OnVideoLoaded in their own Start hear of it.
         /// </summary>
-        void Start() {
+        IEnumerator Start() {
             rewardVideo = new RewardVideoAd();
             rewardVideo.OnAdLoaded += OnRewardVideoLoaded;
             rewardVideo.OnAdRewarded += OnRewardVideoRewarded;
             rewardVideo.OnAdClosed += OnRewardVideoClosed;
+            yield return null;
             rewardVideo.Load();
         }
 
