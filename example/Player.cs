@@ -147,9 +147,12 @@ namespace Example
             return text.ToString();
         }
 
+        /// <summary>
+        /// A tenth of a second passes with each action, as it does for a player.
+        /// </summary>
         private void Step()
         {
-            Host.Frame();
+            Host.Run(0.1f);
             Report();
         }
 

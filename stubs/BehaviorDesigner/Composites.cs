@@ -27,13 +27,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             Children.ForEach(child => child.Stop());
             base.Stop();
         }
-    }
 
-    /// <summary>
-    /// Runs the children one after another; fails at the first failure, succeeds when all succeed.
-    /// </summary>
-    public class Sequence : ParentTask
-    {
         private int currentChild;
 
         public override void OnStart()
@@ -41,17 +35,32 @@ namespace BehaviorDesigner.Runtime.Tasks
             currentChild = 0;
         }
 
-        public override TaskStatus OnUpdate()
+        /// <summary>
+        /// Ticks the children in turn, from the one it stopped at, while they end with the status
+        /// that moves on; returns the first other status, or that one when all are done.
+        /// </summary>
+        protected TaskStatus TickInTurn(TaskStatus moveOn)
         {
             for (; currentChild < Children.Count; currentChild++)
             {
                 TaskStatus status = Children[currentChild].Tick();
-                if (status != TaskStatus.Success)
+                if (status != moveOn)
                 {
                     return status;
                 }
             }
-            return TaskStatus.Success;
+            return moveOn;
+        }
+    }
+
+    /// <summary>
+    /// Runs the children one after another; fails at the first failure, succeeds when all succeed.
+    /// </summary>
+    public class Sequence : ParentTask
+    {
+        public override TaskStatus OnUpdate()
+        {
+            return TickInTurn(TaskStatus.Success);
         }
     }
 
@@ -60,24 +69,9 @@ namespace BehaviorDesigner.Runtime.Tasks
     /// </summary>
     public class Selector : ParentTask
     {
-        private int currentChild;
-
-        public override void OnStart()
-        {
-            currentChild = 0;
-        }
-
         public override TaskStatus OnUpdate()
         {
-            for (; currentChild < Children.Count; currentChild++)
-            {
-                TaskStatus status = Children[currentChild].Tick();
-                if (status != TaskStatus.Failure)
-                {
-                    return status;
-                }
-            }
-            return TaskStatus.Failure;
+            return TickInTurn(TaskStatus.Failure);
         }
     }
 
