@@ -11,6 +11,7 @@ using Core.UI.Controllers;
 using Game;
 using Game.Ships.NPC;
 using Game.UI.HUD;
+using UI;
 using UI.Home;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -198,6 +199,10 @@ namespace Example
             foreach (InputField field in widget.GetComponentsInChildren<InputField>())
             {
                 text.AppendLine("  " + field.name + ": [" + field.text + "]");
+            }
+            foreach (FishEyeScrollViewEffect scroll in widget.GetComponentsInChildren<FishEyeScrollViewEffect>())
+            {
+                text.AppendLine("  " + scroll.name + ": " + scroll.transform.GetChild(scroll.selectedIndex).name + " selected");
             }
             foreach (ControlSetting setting in widget.GetComponentsInChildren<ControlSetting>())
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// The skins view of the store: the set on sale and its price.
+    /// The skins view of the store: the set on sale and its price, with a label that shows them.
     /// </summary>
     public static class Skins
     {
@@ -13,6 +13,7 @@ namespace Example
             skins.riderData = RiderAssets.data;
             skins.selectedSetIndex = 1;
             skins.price = 300;
+            Build.Text("SkinSet", skins.transform, skins.riderData.listSetProfile[skins.selectedSetIndex].nameSetProfile + " SET: " + skins.price + " COINS");
             return skins;
         }
     }
