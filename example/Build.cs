@@ -29,11 +29,6 @@ namespace Example
             return go;
         }
 
-        public static T Add<T>(GameObject go) where T : Component
-        {
-            return go.AddComponent<T>();
-        }
-
         /// <summary>
         /// Sets an inspector field the class keeps private ([SerializeField]).
         /// </summary>
