@@ -38,12 +38,23 @@ namespace Tests
         public void SoundButtonSwitchesTheSoundAndItsSprite()
         {
             Profile.main.soundOn = true;
+            Profile.main.userPassTutorial = true;
             var play = new Play("Home");
             play.player.Click("Sound");
             Assert.False(Saved().soundOn);
             Assert.Contains("Sound(sound_off)", play.player.Show());
+
+            play = new Play("Home");
+            play.player.Click("Play");
+            play.player.Fire();
+            Assert.DoesNotContain("[sound]", play.text);
+
+            play = new Play("Home");
             play.player.Click("Sound");
             Assert.True(Profile.main.soundOn);
+            play.player.Click("Play");
+            play.player.Fire();
+            Assert.Contains("[sound] shoot", play.text);
         }
 
         [Fact]

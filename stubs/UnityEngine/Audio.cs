@@ -18,7 +18,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Prints "[sound] clip name" when it plays; plays for the clip's length.</summary>
+    /// <summary>
+    /// The ears of the scene: its volume scales every sound, so at 0 nothing is heard.
+    /// </summary>
+    public static class AudioListener
+    {
+        public static float volume { get; set; } = 1f;
+    }
+
+    /// <summary>Prints "[sound] clip name" when it plays and can be heard; plays for the clip's length.</summary>
     public class AudioSource : Behaviour
     {
         [NonSerialized] AudioClip playing;
@@ -46,7 +54,10 @@ namespace UnityEngine
         {
             playing = sound;
             playStart = Time.elapsed;
-            Host.Print("[sound] " + sound.name);
+            if (AudioListener.volume > 0f)
+            {
+                Host.Print("[sound] " + sound.name);
+            }
         }
 
         public void Stop() => playing = null;

@@ -45,8 +45,9 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) => Input.Press(key);
 
         /// <summary>
-        /// Destroys every scene object, persistent ones too, and restarts time, random numbers and
-        /// input. Scenes, prefabs and resources stay; unsaved player prefs are forgotten.
+        /// Destroys every scene object, persistent ones too, and restarts time, random numbers,
+        /// input and the listener's volume. Scenes, prefabs and resources stay; unsaved player
+        /// prefs are forgotten.
         /// </summary>
         public static void Reset()
         {
@@ -57,6 +58,7 @@ namespace UnityEngine
             PlayerPrefs.Unload();
             openedUrls.Clear();
             quitRequested = false;
+            AudioListener.volume = 1f;
         }
     }
 }

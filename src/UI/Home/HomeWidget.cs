@@ -81,6 +81,7 @@ namespace UI.Home
         
         void SyncSoundButtonState()
         {
+            AudioListener.volume = Profile.main.soundOn ? 1f : 0f;
             if(soundButton == null)
             {
                 Debug.Log("soundButton is null");
