@@ -95,6 +95,8 @@ namespace Example
             spawner.userWeaponSprites = Example.Build.Blanks("mace", 13);
             spawner.obstaclesLayers = Layers.Mask(Layers.Obstacle, Layers.Border);
             spawner.shipLayers = Layers.Mask(Layers.Ship);
+
+            Example.Build.Object("HUD").AddComponent<Game.UI.HUD.GameOverHandler>();
         }
 
         static void Viewport(string name, float margin, string layer)

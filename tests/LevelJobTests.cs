@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Core;
+using Core.Security;
 using Game;
 using Game.Field;
 using Game.Foods;
@@ -10,7 +12,9 @@ using Game.Profiles;
 using Game.Ships.NPC;
 using Game.Ships.User;
 using Game.Simulation;
+using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -122,7 +126,15 @@ namespace Tests
         [Fact]
         public void KillsLeaveCorpseFoodAndTheUsersDeathEndsTheGame()
         {
-            var play = Level(3.5f, true);
+            Profile.main.userPassTutorial = true;
+            Profile.main.totalPlayedSessions = 0;
+            Profile.main.bestPoints = new EncryptedInt(0);
+            var play = new Play("Home");
+            // A new account of the sign-in service, so that its boards hold this test's scores alone.
+            Social.Active = new PlayGamesPlatform();
+            Social.localUser.Authenticate(signedIn => { });
+            play.player.Click("Play");
+            play.player.Wait(3.5f);
             Simulator simulator = Game.Environment.main.simulator;
             NPCShip victim = simulator.GetRandomInvisibleShip();
             victim.MakeVisible();
@@ -132,13 +144,32 @@ namespace Tests
             Assert.False(victim.visible);
             Assert.Contains(Object.FindObjectsOfType<ShipFood>(), food => food.gameObject.activeSelf);
 
-            NPCShip killer = simulator.GetRandomInvisibleShip();
+            Match over = Die(play);
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+            string points = over.Groups[1].Value;
+            Assert.Contains("LastPoints: " + points + "\n  BestPoints: " + points + "\n", play.player.Show());
+            play.player.Click("Leaderboard");
+            Assert.Contains("board_highscore: " + points + "\n  board_kills: " + over.Groups[2] + "\n  board_time: " + over.Groups[3] + "\n", play.text);
+
+            play.player.Click("Play");
+            play.player.Wait(Config.main.shipBirthDuration + 0.5f);
+            string poorer = Die(play).Groups[1].Value;
+            Assert.True(int.Parse(poorer) < int.Parse(points));
+            Assert.Contains("LastPoints: " + poorer + "\n  BestPoints: " + points + "\n", play.player.Show());
+        }
+
+        /// <summary>
+        /// Puts a computer ship's weapon on the user ship and waits for the game over message.
+        /// </summary>
+        static Match Die(Play play)
+        {
+            NPCShip killer = Game.Environment.main.simulator.GetRandomInvisibleShip();
             killer.MakeVisible();
             killer.position += user.position - killer.weapon.position;
             play.player.Wait(0.1f);
             Assert.Null(user);
             play.player.Wait(Game.Environment.main.cooldownBeforeGameOver);
-            Assert.Contains("GAME OVER: points", play.text);
+            return Regex.Matches(play.text, @"GAME OVER: points (\d+), kills (\d+), mass \d+, time (\d+) s").Last();
         }
 
         [Fact]
