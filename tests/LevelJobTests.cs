@@ -29,13 +29,13 @@ namespace Tests
 
         /// <summary>
         /// The level after the given time, with the user ship starting at the centre; it can't be
-        /// killed unless it is mortal.
+        /// killed.
         /// </summary>
-        static Play Level(float seconds, bool mortal = false)
+        static Play Level(float seconds)
         {
             Profile.main.totalPlayedSessions = 0;
             var play = new Play("Location");
-            user.godMode = !mortal;
+            user.godMode = true;
             play.player.Wait(seconds);
             return play;
         }
