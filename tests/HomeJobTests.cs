@@ -252,14 +252,17 @@ namespace Tests
             var popup = new GameObject("RatePopup").AddComponent<RatePopup>();
             popup.gameObject.SetActive(false);
 
+            // Without a popup of its own nothing shows, and the prompt stays free.
+            Assert.False(rateMe.AskForReviewNow());
             int played = MinutesUntilPrompt(play, rateMe, popup, (int)rateMe.firtsPromptAfterMinutes);
             Assert.InRange(played, 0, rateMe.firtsPromptAfterMinutes + 1);
+            // Each cooldown counts from the choice, in the same session.
             Choose(rateMe, popup, RateMeResult.RemindMeLater);
-            played += MinutesUntilPrompt(play, rateMe, popup, 200);
+            played = MinutesUntilPrompt(play, rateMe, popup, 200);
             Assert.InRange(played, rateMe.remindLaterAfterMinutes, rateMe.remindLaterAfterMinutes + 1);
             Choose(rateMe, popup, RateMeResult.Rate);
             Assert.Contains("market://details?id=example.arena.ships", Host.openedUrls);
-            played += MinutesUntilPrompt(play, rateMe, popup, 200);
+            played = MinutesUntilPrompt(play, rateMe, popup, 200);
             Assert.InRange(played, rateMe.repeatAfterMinutes, rateMe.repeatAfterMinutes + 1);
             Choose(rateMe, popup, RateMeResult.NeverAskAgain);
             Assert.Equal(201, MinutesUntilPrompt(play, rateMe, popup, 200));

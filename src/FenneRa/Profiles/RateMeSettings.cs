@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace FenneRa.Profiles {
 
     [System.Serializable]
-    internal class RateMeSettings {
+    internal class RateMeSettings : ISerializable {
 
         public bool showRateMePrompt;
         public float timePassedSinceLastPrompt;

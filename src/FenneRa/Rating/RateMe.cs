@@ -48,7 +48,7 @@ namespace FenneRa.Rating {
 
         /// <summary>
         /// In minutes of unscaled time since launch; reset on every resume, so pauses are not
-        /// counted as play time.
+        /// counted as play time, and on every new cooldown.
         /// </summary>
         float currentSessionStart;
 
@@ -91,7 +91,8 @@ namespace FenneRa.Rating {
         /// Restarts the play-time count, e.g. 50 after "remind me later" means another 50 minutes
         /// of play.
         /// </summary>
-        static void RepeatAfter (float cooldown) {
+        void RepeatAfter (float cooldown) {
+            currentSessionStart = minutesFromGameStart;
             SGProfile.main.rateMeSettings.timePassedSinceLastPrompt = 0;
             SGProfile.main.rateMeSettings.nextPromptCooldown = cooldown;
             SGProfile.main.Save();
@@ -105,13 +106,12 @@ namespace FenneRa.Rating {
         public bool AskForReviewNow (CustomRateMePopup customPopup = null) {
             // Guards against stacking a second prompt while one is open.
             if (!promptIsVisible) {
+                // Without a custom popup nothing is shown, so the prompt stays free for a later call.
                 if (customPopup) {
                     customPopup.Show (title, message, rateButtonText, remindLaterButtonText, dontAskButtonText, OnRateMeAlertClosed);
+                    promptIsVisible = true;
+                    return true;
                 }
-                // Without a custom popup, nothing is shown yet the flag is still set, so later
-                // calls return false until a popup closes.
-                promptIsVisible = true;
-                return true;
             }
             return false;
         }
