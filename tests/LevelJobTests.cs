@@ -138,10 +138,17 @@ namespace Tests
             Simulator simulator = Game.Environment.main.simulator;
             NPCShip victim = simulator.GetRandomInvisibleShip();
             victim.MakeVisible();
+            victim.PerfromAttack();
             victim.position = user.weapon.position;
             play.player.Wait(0.1f);
             Assert.Contains("[kills] 1", play.text);
             Assert.False(victim.visible);
+            // Ruined for reuse, with its thrown weapon back on the end of its tail.
+            Assert.False(victim.weaponDetached);
+            Assert.Equal(victim.weapon.rigidBodyMaxDrag, victim.weapon.rigidBody.drag);
+            Vector3 anchor = victim.position + Core.Math.VectorMath2D.RotateAroundOrigin(victim.tailAnchor, victim.orientation);
+            Assert.Equal((Config.main.tailTotalSegments - 1) * Config.main.tailSectionLength, (victim.tailEndPosition - anchor).magnitude, 3);
+            Assert.Equal(victim.weapon.volumeRadius, (victim.weapon.position - victim.tailEndPosition).magnitude, 3);
             Assert.Contains(Object.FindObjectsOfType<ShipFood>(), food => food.gameObject.activeSelf);
 
             Match over = Die(play);

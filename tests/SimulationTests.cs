@@ -1,8 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
 using Game;
 using Game.Ships.NPC;
+using Game.Ships.NPC.Behaviors.Actions;
 using Game.Simulation;
 using Game.Simulation.Events;
 using UnityEngine;
@@ -146,6 +149,23 @@ namespace Tests
             Assert.InRange(Ships(simulator).Sum(ship => ship.totalPoints.value) - sum,
                 addPoints.minPointsAmountToDistribute, addPoints.maxPointsAmountToDistribute - 1);
             Assert.All(shown, ship => Assert.Equal(shownPoints[ship], ship.totalPoints.value));
+
+            // The leader is the only hidden ship: there is no killer for it, and nobody dies.
+            NPCShip lone = simulator.GetLeaderShip();
+            Ships(simulator).Where(ship => ship != lone).ToList().ForEach(ship => ship.EnterCameraViewport());
+            Assert.False(lone.visible);
+            int total = simulator.totalShipsOnLevel;
+            Assert.True(System.Threading.Tasks.Task.Run(() => kills[0].Perform(simulator)).Wait(5000));
+            Assert.Equal(total, simulator.totalShipsOnLevel);
+
+            // With no event to draw, the simulation tree runs on and performs none.
+            var tree = environment.GetComponent<BehaviorTree>();
+            ((Sequence)tree.RootTask).Children.OfType<PerformRandomEvent>().Single().events.Value = new RandomEvent[0];
+            var printed = new StringWriter();
+            Host.output = printed;
+            tree.enabled = true;
+            Host.Run(3);
+            Assert.DoesNotContain("[exception]", printed.ToString());
         }
     }
 }

@@ -306,6 +306,7 @@ public abstract class Ship : GameEntity2D {
 			CancelWeaponSearchForTail();
 			weapon.transform.parent = transform;
 			weaponDetached = false;
+			weapon.SetRigidBodyMaxDrag();
 		}
 
 		totalPoints = new EncryptedInt(0);

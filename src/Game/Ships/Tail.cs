@@ -112,16 +112,15 @@ public class Tail : MonoBehaviour {
 
 	public void ResetAppearance() {
         Vector3 sectionPosition = ship.position + VectorMath2D.RotateAroundOrigin(ship.tailAnchor, ship.orientation);
-        // Starts at 1 and stops at tailTotalSegments - 1, so sections[0] and the last section keep
-        // their positions.
-        for (int i = 1; i < Config.main.tailTotalSegments; ++i) {
+        // Lays every section out again as CreateTail did, from the anchor back to the last section.
+        for (int i = 0; i < Config.main.tailTotalSegments; ++i) {
             sections[i].transform.position = sectionPosition;
             sections[i].transform.rotation = ship.rotation;
             sectionPosition -= Config.main.tailSectionLength * ship.forward;
         }
 
-        weapon.position = sectionPosition - ship.forward * weapon.volumeRadius;
-        radar.position = sectionPosition - ship.forward * radar.radius;
+        weapon.position = endPosition - ship.forward * weapon.volumeRadius;
+        radar.position = endPosition - ship.forward * radar.radius;
 	}
 
     private void OnEnable() {

@@ -43,6 +43,8 @@ namespace Game.Simulation
 
 		public int totalShipsOnLevel => shipsOnLevel.Count;
 
+		public int totalInvisibleShips => shipsOnLevel.FindAll(ship => !ship.visible).Count;
+
 		/// <summary>
 		/// True from the user ship's entry until a random time between the configured novice
 		/// durations has passed, and never after the user ship has left.

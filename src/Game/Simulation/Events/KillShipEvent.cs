@@ -15,13 +15,13 @@ namespace Game.Simulation.Events
 		{
 			NPCShip victim = GetVictim(simulator);
 			
-			if (victim.visible)
+			if (victim.visible || simulator.totalInvisibleShips < 2)
 			{
 				return;
 			}
 
 			NPCShip killer = simulator.GetRandomInvisibleShip();
-			// Redraws until it differs from the victim; this needs at least two invisible ships.
+			// Redraws until it differs from the victim; the check above leaves another invisible ship.
 			while (killer == victim)
 			{
 				killer = simulator.GetRandomInvisibleShip();

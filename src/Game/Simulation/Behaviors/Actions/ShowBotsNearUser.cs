@@ -114,24 +114,25 @@ namespace Game.Simulation.Behaviors.Actions
 				LimitRangeIndices();
 
 				NPCShip npcShip = simulator.GetRandomInvisibleShipInRange(minShipIndex, maxShipIndex);
-				RiderSpawerAndUpdater.Instance.ReUpdateEquipment(npcShip.rider);
 
-                // An NPC within 750 points of the user gets a random shift in the range from -750
-                // to 749, so nearby rivals are not all equal.
-                int pointsRange = 750;
-                int userPoints = Environment.main.userShip.totalPoints.value;
-                int npcPoints = npcShip.totalPoints.value;
-                if (npcPoints > userPoints - pointsRange && npcPoints < userPoints + pointsRange)
-                {
-                    int rndSum = Random.Range(-pointsRange, pointsRange);
-                    npcShip.AddPoints(rndSum);
-                }
-
-                // A ship only appears when a pooled behaviour tree is free; any tree it already
-                // held goes back to the pool.
+                // A ship only appears when a pooled behaviour tree is free, and only then gets new
+                // equipment and points; any tree it already held goes back to the pool.
                 global::BehaviorDesigner.Runtime.BehaviorTree behavior = simulator.PopBehavior();
 				if (behavior != null)
 				{
+					RiderSpawerAndUpdater.Instance.ReUpdateEquipment(npcShip.rider);
+
+					// An NPC within 750 points of the user gets a random shift in the range from -750
+					// to 749, so nearby rivals are not all equal.
+					int pointsRange = 750;
+					int userPoints = Environment.main.userShip.totalPoints.value;
+					int npcPoints = npcShip.totalPoints.value;
+					if (npcPoints > userPoints - pointsRange && npcPoints < userPoints + pointsRange)
+					{
+						int rndSum = Random.Range(-pointsRange, pointsRange);
+						npcShip.AddPoints(rndSum);
+					}
+
 					global::BehaviorDesigner.Runtime.BehaviorTree old = npcShip.SetBehavior(behavior);
 					if (old != null)
 					{

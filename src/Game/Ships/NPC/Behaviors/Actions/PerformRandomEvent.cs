@@ -50,7 +50,10 @@ namespace Game.Ships.NPC.Behaviors.Actions
 			if (currentTime - lastEventTime > eventCooldown)
 			{
 				RandomEvent evt = SelectEvent();
-				evt.Perform(simulator);
+				if (evt != null)
+				{
+					evt.Perform(simulator);
+				}
 				lastEventTime = Time.time;
 				eventCooldown = GetRandomCooldown();
 			}
@@ -83,7 +86,7 @@ namespace Game.Ships.NPC.Behaviors.Actions
 
 				prev += evt.probability;
 			}
-			// Reached only when the list is empty or all probabilities are zero.
+			// Reached when the list is empty, all probabilities are zero or the point equals the total.
 			return null;
 		}
 	}
