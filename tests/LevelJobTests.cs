@@ -76,19 +76,20 @@ namespace Tests
         public void FoodIsStockedEatenAndTakenBackByItsPool()
         {
             var play = Level(3);
-            var eaten = new List<Food>();
+            // Whether each eaten piece was back in its pool, hidden, as it was eaten; a zone may
+            // take it out again at once.
+            var eaten = new List<bool>();
             StaticFood[] stock = Object.FindObjectsOfType<StaticFood>().Where(f => !(f is ShipFood)).ToArray();
             foreach (StaticFood food in stock)
             {
-                food.OnEaten += eaten.Add;
+                food.OnEaten += f => eaten.Add(!f.gameObject.activeSelf && f.transform.parent.name == "StaticFood");
             }
             StaticFood nearest = stock.OrderBy(f => (f.transform.position - user.position).sqrMagnitude).First();
             int points = user.totalPoints.value;
 
             Assert.True(SteerTowards(play, () => nearest.transform.position, () => play.text.Contains("[sound] eat_static_food")));
             Assert.True(user.totalPoints.value > points);
-            Assert.False(eaten.Last().gameObject.activeSelf);
-            Assert.Equal("StaticFood", eaten.Last().transform.parent.name);
+            Assert.True(eaten.Last());
         }
 
         [Fact]
@@ -134,6 +135,8 @@ namespace Tests
             Social.Active = new PlayGamesPlatform();
             Social.localUser.Authenticate(signedIn => { });
             play.player.Click("Play");
+            // Kept alive until it is meant to die, whatever a computer ship does meanwhile.
+            user.godMode = true;
             play.player.Wait(3.5f);
             Simulator simulator = Game.Environment.main.simulator;
             NPCShip victim = simulator.GetRandomInvisibleShip();
@@ -151,6 +154,7 @@ namespace Tests
             Assert.Equal(victim.weapon.volumeRadius, (victim.weapon.position - victim.tailEndPosition).magnitude, 3);
             Assert.Contains(Object.FindObjectsOfType<ShipFood>(), food => food.gameObject.activeSelf);
 
+            user.godMode = false;
             Match over = Die(play);
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
             string points = over.Groups[1].Value;

@@ -70,9 +70,9 @@ namespace Game.Foods
         }
 
         /// <summary>
-        /// The size is applied before the overlap test, but the test uses the collider radius,
-        /// which excludes the transform scale. The position is re-rolled until it is clear of
-        /// obstacles. If the area is fully covered, this never ends.
+        /// The size is applied before the overlap test, which scales the collider radius by it. The
+        /// position is re-rolled until it is clear of obstacles. If the area is fully covered,
+        /// this never ends.
         /// </summary>
         private void SpawnFood(Food food, Bounds area)
         {
@@ -85,7 +85,7 @@ namespace Game.Foods
                 float x = Random.Range(area.min.x, area.max.x);
                 float y = Random.Range(area.min.y, area.max.y);
                 food.transform.position = new Vector3(x, y);
-            } while (Physics2D.OverlapCircle(food.transform.position, food.radius, obstacleLayers) != null);
+            } while (Physics2D.OverlapCircle(food.transform.position, food.radius * size, obstacleLayers) != null);
         }
     }
 }

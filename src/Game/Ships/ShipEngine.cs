@@ -96,9 +96,9 @@ public abstract class ShipEngine : GameEntity2D {
             targetMovingDirection = direction;
             OnMovingDirectionChanged(signedAngle);
             if (Vector3.Angle(forward, targetMovingDirection) > 1) {
-                // The new target was just set to direction, so this angle is 0 and the velocity is
-                // left unchanged.
-                rigidBody.velocity -= rigidBody.velocity * Vector3.Angle(direction, targetMovingDirection) / 180;
+                // Slows the ship by the share of a half turn it still has to make, e.g. 90° halves
+                // the velocity.
+                rigidBody.velocity -= rigidBody.velocity * Vector3.Angle(direction, forward) / 180;
             }
             moving = true;
         }

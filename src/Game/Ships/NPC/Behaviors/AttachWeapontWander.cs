@@ -46,7 +46,7 @@ namespace Game.Ships.NPC.Behaviors
 
             // wanderStartTime is set to -1 after the first attach, so the attach happens only once
             // per run.
-            if (wanderStartTime > 0 && Time.time - wanderStartTime >= attachCooldown)
+            if (wanderStartTime >= 0 && Time.time - wanderStartTime >= attachCooldown)
             {
                 ship.Value.AttachWeaponToTail();
                 wanderStartTime = -1;
