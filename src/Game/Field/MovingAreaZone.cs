@@ -58,14 +58,14 @@ namespace Game.Field
         /// Order matters. The distributors must exist before Start, and the bounds must be shrunk
         /// before obstacles are placed inside obstaclesBounds.
         /// </summary>
-        public void Setup(int beltNo, Vector3 zoneSize, MovingAreaZoneObstaclesScheme obstacleScheme, MovingAreaZoneObstaclesScheme obstacleScheme2, Transform parent)
+        public void Setup(int beltNo, Vector3 zoneSize, MovingAreaZoneObstaclesScheme staticObstacleScheme, MovingAreaZoneObstaclesScheme movingObstacleScheme, Transform parent)
         {
             this.beltNo = beltNo;
             transform.parent = parent;
             CreateFoodDistributors();
             ExpandBounds(zoneSize);
-            CreateObstacle(obstaclePrefab, obstacleScheme);
-            CreateObstacle(movingObstaclePrefab, obstacleScheme2);
+            CreateObstacle(obstaclePrefab, staticObstacleScheme);
+            CreateObstacle(movingObstaclePrefab, movingObstacleScheme);
         }
 
         /// <summary>

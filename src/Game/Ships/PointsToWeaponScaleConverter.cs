@@ -9,8 +9,8 @@ namespace Game.Ships
             // Scale grows linearly from 1 to 4.7, capped at 3000 points; 1500 points gives 2.85.
             var maxPoints = 3000;
             var multiplier = 3.7f;
-            var multiplayedPoint = points.value <= maxPoints ? points.value : maxPoints;
-            var result = 1 + ((multiplayedPoint * multiplier) / maxPoints);
+            var cappedPoints = points.value <= maxPoints ? points.value : maxPoints;
+            var result = 1 + ((cappedPoints * multiplier) / maxPoints);
             return result;
         }
     }

@@ -224,8 +224,8 @@ public abstract class Ship : GameEntity2D {
         float distance = direction.magnitude;
         // Layer mask of the weapon's own layer only, so other colliders between the tail end and
         // the weapon don't block the ray.
-        int layerId = 1 << weapon.gameObject.layer; // match only in weapon layer
-        RaycastHit2D hit = Physics2D.Raycast(tailEndPosition, direction.normalized, distance, layerId);
+        int weaponLayerMask = 1 << weapon.gameObject.layer; // match only in weapon layer
+        RaycastHit2D hit = Physics2D.Raycast(tailEndPosition, direction.normalized, distance, weaponLayerMask);
         if (hit.collider == null) {
             return;
         } else if (hit.collider.gameObject == weapon.gameObject) {

@@ -89,12 +89,12 @@ public abstract class ShipEngine : GameEntity2D {
     }
 
     public void SetMovingDirection(Vector2 direction) {
-        float signedAngle = Vector3.Angle(targetMovingDirection, direction);
+        float changeAngle = Vector3.Angle(targetMovingDirection, direction);
         // Ignores tweaks of 1° or less while moving, so jittery input doesn't retrigger the
         // direction-change logic.
-        if (signedAngle > 1 || moving == false) {
+        if (changeAngle > 1 || moving == false) {
             targetMovingDirection = direction;
-            OnMovingDirectionChanged(signedAngle);
+            OnMovingDirectionChanged(changeAngle);
             if (Vector3.Angle(forward, targetMovingDirection) > 1) {
                 // Slows the ship by the share of a half turn it still has to make, e.g. 90° halves
                 // the velocity.

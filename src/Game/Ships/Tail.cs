@@ -163,10 +163,10 @@ public class Tail : MonoBehaviour {
 
         for (int i = 1; i < sections.Count; i++)
         {
-            Vector2 local1 = sections[i - 1].transform.transform.position;
-            Vector2 local2 = sections[i].transform.position;
-            Vector2 local3 = local2 - local1;
-            RotateNow(sections[i].chainTransform, local3);
+            Vector2 previousPosition = sections[i - 1].transform.position;
+            Vector2 position = sections[i].transform.position;
+            Vector2 direction = position - previousPosition;
+            RotateNow(sections[i].chainTransform, direction);
         }
         
         

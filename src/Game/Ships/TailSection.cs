@@ -44,7 +44,7 @@ namespace Game.Ships
 			joint.autoConfigureDistance = false;
 		}
 
-		public virtual void ConnectWith2(Rigidbody2D section)
+		public virtual void ConnectWithHinge(Rigidbody2D section)
 		{
 			HingeJoint2D joint = gameObject.AddComponent<HingeJoint2D>();
 			joint.connectedBody = section;

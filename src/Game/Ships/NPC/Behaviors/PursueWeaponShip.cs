@@ -46,7 +46,7 @@ namespace Game.Ships.NPC.Behaviors
             SyncTargetDirection();
 
             // Stops at 10 units by default, farther than the victim pursuit.
-            return GetDirectionToVictim().magnitude > minDistance.Value ? TaskStatus.Running : TaskStatus.Success;
+            return GetDirectionToWeapon().magnitude > minDistance.Value ? TaskStatus.Running : TaskStatus.Success;
         }
 
         public override void OnReset()
@@ -59,11 +59,11 @@ namespace Game.Ships.NPC.Behaviors
 
         private void SyncTargetDirection()
         {
-            var direction = GetDirectionToVictim();
+            var direction = GetDirectionToWeapon();
             ship.Value.Rotate(direction);
         }
 
-        private Vector3 GetDirectionToVictim()
+        private Vector3 GetDirectionToWeapon()
         {
             return weapon.transform.position - ship.Value.position;
         }
