@@ -41,13 +41,11 @@ public class RiderSpawerAndUpdater : MonoBehaviour {
     }
 
     int GetCountBasicSetType() {
-        List<RiderDataEntity> aList = listBotRiderDataEntity.FindAll(item => item.riderSetType == RiderSetType.BASIC_RIDER_SET);
-        return aList.Count;
+        return listBotRiderDataEntity.FindAll(item => item.riderSetType == RiderSetType.BASIC_RIDER_SET).Count;
     }
 
     int GetCountRightSetType() {
-        List<RiderDataEntity> aList = listBotRiderDataEntity.FindAll(item => item.riderSetType == RiderSetType.RIGHT_RIDER_SET);
-        return aList.Count;
+        return listBotRiderDataEntity.FindAll(item => item.riderSetType == RiderSetType.RIGHT_RIDER_SET).Count;
     }
 
     private RiderDataEntity GetBasicRiderSetType(RiderDataEntity riderDataEntity) {
@@ -130,8 +128,7 @@ public class RiderSpawerAndUpdater : MonoBehaviour {
                 // A saved colour index of -1 picks a random palette entry from 0 to 22. The last
                 // three entries are left out.
                 if (skinItemsSelected.colourIndex == -1) {
-                    int ind = Random.Range(0, 23);
-                    riderDataEntity.setProfile.colourIndex = ind;
+                    riderDataEntity.setProfile.colourIndex = Random.Range(0, 23);
                     riderDataEntity.setProfile.color = GetSkinColorByColourIndex(riderDataEntity.setProfile.colourIndex);
                 }
                 // Indices 23 to 25 take their colour from the palette. Any other index keeps the

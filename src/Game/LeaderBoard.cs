@@ -155,7 +155,6 @@ namespace Game {
                     }
 
                     ship.totalPoints.SetValue(randomValue);
-                    ship.totalPoints.SetValue(randomValue);
                 }
             }
         }

@@ -22,8 +22,6 @@ namespace Game.Field
             {
                 Ship ship = collision.collider.GetComponent<Ship>();
                 rb = RemovePointsFrom(ship);
-                // This overwrites the same body that RemovePointsFrom returned.
-                rb = ship.GetComponent<Rigidbody2D>();
             }
             else if (collision.collider.CompareTag("Weapon"))
             {
@@ -38,7 +36,6 @@ namespace Game.Field
                 Ship ship = collision.collider.GetComponentInParent<Ship>();
                 if (ship != null) {
                     rb = RemovePointsFrom(ship);
-                    rb = ship.GetComponent<Rigidbody2D>();
                 }
             }
 

@@ -50,8 +50,7 @@ namespace Game.Foods
         /// </summary>
         public override SteeringOutput Calculate(MovingEntity entity)
         {
-            SteeringOutput steering = new SteeringOutput();
-            steering = obstacleAvoidance.GetSteering(entity);
+            SteeringOutput steering = obstacleAvoidance.GetSteering(entity);
             if (steering.isNone)
             {
                 if (evade == null)

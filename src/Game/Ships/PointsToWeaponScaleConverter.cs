@@ -10,8 +10,7 @@ namespace Game.Ships
             var maxPoints = 3000;
             var multiplier = 3.7f;
             var cappedPoints = points.value <= maxPoints ? points.value : maxPoints;
-            var result = 1 + ((cappedPoints * multiplier) / maxPoints);
-            return result;
+            return 1 + ((cappedPoints * multiplier) / maxPoints);
         }
     }
 }

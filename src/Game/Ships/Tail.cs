@@ -104,8 +104,6 @@ public class Tail : MonoBehaviour {
 		T section = Instantiate(prefab, sectionPosition, ship.rotation);
 		previousSection.ConnectWith(section.rigidBody, distance);
 
-		previousSection = section;
-
 		sections.Add(section);
 		return section;
 	}

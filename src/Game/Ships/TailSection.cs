@@ -41,7 +41,6 @@ namespace Game.Ships
 			joint.autoConfigureDistance = false;
 			joint.anchor = Vector2.zero;
 			joint.connectedAnchor = Vector2.zero;
-			joint.autoConfigureDistance = false;
 		}
 
 		public virtual void ConnectWithHinge(Rigidbody2D section)

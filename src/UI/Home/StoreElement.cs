@@ -52,8 +52,6 @@ namespace UI.Home
 		
 		IEnumerator Animate()
 		{
-			var startTime = Time.time;
-
 			var initialScale = imageIcon.transform.localScale.x;
 			
 			var minScale = new Vector3(initialScale, initialScale, 1);

@@ -57,7 +57,7 @@ namespace Game.Ships.NPC.Behaviors
                 return TaskStatus.Running;
 
             // Example: a hit at (0,0) with normal (1,0) and avoidDistance 10 gives (10,0).
-            targetPosition.Value = (Vector3) (danger.point + danger.normal * avoidDistance.Value);
+            targetPosition.Value = danger.point + danger.normal * avoidDistance.Value;
 
             // An escape point beyond a Border collider is dropped and the search goes on.
             if (TargetPositionOutOfMovingArea())
