@@ -133,7 +133,7 @@ public class RiderSpawerAndUpdater : MonoBehaviour {
                 }
                 // Indices 23 to 25 take their colour from the palette. Any other index keeps the
                 // saved RGBA value.
-                if (skinItemsSelected.colourIndex >= 23 && skinItemsSelected.colourIndex < 26) {
+                if (skinItemsSelected.colourIndex >= 23 && skinItemsSelected.colourIndex < SkinColors.Length) {
                     riderDataEntity.setProfile.color = GetSkinColorByColourIndex(riderDataEntity.setProfile.colourIndex);
                 }
             }

@@ -1,4 +1,5 @@
 using Core;
+using Core.UI.Controllers;
 using Game.Field;
 using Game.Profiles;
 using UnityEngine;
@@ -20,16 +21,16 @@ namespace Game.Ships.User
 		{
 			ListenTo(UI.HUD.FireButtonEvent.BUTTON_DOWN, OnFireButtonDown);
 			ListenTo(UI.HUD.FireButtonEvent.BUTTON_RELEASED, CancelWeaponSearchForTail);
-			ListenTo<Vector2>("Stick.Direction.Changed", SetMovingDirection);
-			ListenTo("Stick.Released", StopMoving);
+			ListenTo<Vector2>(StickEvent.STICK_DIRECTION_CHANGED, SetMovingDirection);
+			ListenTo(StickEvent.STICK_RELEASED, StopMoving);
 
 			currentSessionTime = 0f;
 		}
 
 		private void OnDisable()
 		{
-			Ignore<Vector2>("Stick.Direction.Changed", SetMovingDirection);
-			Ignore("Stick.Released", StopMoving);
+			Ignore<Vector2>(StickEvent.STICK_DIRECTION_CHANGED, SetMovingDirection);
+			Ignore(StickEvent.STICK_RELEASED, StopMoving);
 			Ignore(UI.HUD.FireButtonEvent.BUTTON_RELEASED, CancelWeaponSearchForTail);
 			Ignore(UI.HUD.FireButtonEvent.BUTTON_DOWN, OnFireButtonDown);
 		}
